@@ -126,7 +126,7 @@ namespace UnityEngine
     public static class Host
     {
         public const float step = 0.02f;
-        public static double time;
+        internal static double time;
         public static bool running = true;
         internal static bool in_frame;
         internal static int? pending_scene;
