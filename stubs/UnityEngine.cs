@@ -43,10 +43,9 @@ namespace UnityEngine
             foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 Type type = field.FieldType;
-                if (field.GetValue(component) == null && type.IsArray)
-                    field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
-                else if (field.GetValue(component) == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-                    field.SetValue(component, Activator.CreateInstance(type));
+                if (field.GetValue(component) != null) continue;
+                if (type.IsArray) field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, Activator.CreateInstance(type));
             }
             components.Add(component);
             return component;
