@@ -4,13 +4,13 @@ using System.Collections.Generic;
  static class MyExtensions{
     /**Fisher Yates Algorithm for shuffling a deck of cards */
     private static System.Random rng = new System.Random();
-    public static void Shuffle<GameObject>(this List<GameObject> list){
+    public static void Shuffle<T>(this List<T> list){
         int n = list.Count;
 
             while (n > 1) {
                 n--;
                 int k = rng.Next(n + 1);
-                GameObject card = list[k];
+                T card = list[k];
                 list[k] = list[n];
                 list[n] = card;
             }  
